@@ -1,0 +1,9 @@
+namespace tapp.Droid.WebviewResource
+{
+    using Android.Util;
+
+    public class LinkContants
+    {
+        public const string AVATARS = "avatars";
+    }
+}
