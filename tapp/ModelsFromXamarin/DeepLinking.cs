@@ -1,0 +1,7 @@
+namespace tapp.ModelsFromXamarin
+{
+    public class DeepLinking
+    {
+        public string Link { get; set; }
+    }
+}

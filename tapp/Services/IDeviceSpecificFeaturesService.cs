@@ -1,0 +1,9 @@
+namespace tapp.Services
+{
+    public interface IDeviceSpecificFeaturesService
+    {
+        string ExternalStorage { get; }
+
+        string CacheStorage { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace tapp.models
+{
+    public class SaveInfo
+    {
+        public string Type { get; set; }
+        public object Content { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace tapp.modelsfromserver
+{
+    public enum NotificationStyle
+    {
+        BigStyle,
+        MessageStyle,
+        InboxStyle,
+        MediaStyle
+    }
+}
