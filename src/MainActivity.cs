@@ -1,6 +1,9 @@
 using Android.App;
 using Android.Content.PM;
+using Android.OS;
 using Android.Webkit;
+using tapp.Droid.NotificationsManager;
+using Xamarin.Forms;
 
 namespace tapp.Droid
 {
@@ -9,5 +12,14 @@ namespace tapp.Droid
     {
         public static IValueCallback UploadMessage;
         public static Android.Net.Uri MCapturedImageURI;
+
+        protected override void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            Forms.Init(this, bundle);
+            AndroidNotificationManager.Instance.Initialize();
+            AzurePushNotification.Instance.Initialize(this);
+            LoadApplication(new App());
+        }
     }
 }

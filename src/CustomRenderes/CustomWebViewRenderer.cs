@@ -12,6 +12,7 @@ using Java.IO;
 using Android.Content;
 using Android.Provider;
 
+[assembly: ExportRenderer(typeof(HybridWebView), typeof(tapp.Droid.CustomRenderes.CustomWebViewRenderer))]
 
 namespace tapp.Droid.CustomRenderes
 {

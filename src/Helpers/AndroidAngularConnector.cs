@@ -7,6 +7,8 @@ using tapp.Helpers;
 using tapp.models;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(tapp.Droid.Helpers.AndroidAngularConnector))]
+
 namespace tapp.Droid.Helpers
 {
     public class AndroidAngularConnector : IAngularConnectorService

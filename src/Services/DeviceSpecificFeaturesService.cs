@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.Dependency(typeof(tapp.Droid.Services.DeviceSpecificFeaturesService))]
+
 namespace tapp.Droid.Services
 {
     using global::Android.OS;

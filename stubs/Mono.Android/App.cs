@@ -104,6 +104,8 @@ namespace Android.App
 
         private static Activity Start(Intent intent)
         {
+            // The app's data folder (Personal: $HOME/Documents here) is there once the app is installed.
+            System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
             var activity = (Activity)System.Activator.CreateInstance(intent.Component);
             activity.Intent = intent;
             _Running.Add(activity);

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Essentials' Preferences (its served build throws here): reads the app's
-// preferences file, kept as Android keeps it, at <app data folder>/shared_prefs/preferences.xml:
+// preferences file, kept as Android keeps it, at <app data folder>/shared_prefs/preferences.xml
+// (the app data folder being the Personal folder, $HOME/Documents here):
 // <map><string name="TOKEN">...</string></map>
 using System;
 using System.IO;

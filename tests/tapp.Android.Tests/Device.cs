@@ -1,23 +1,29 @@
 using System;
 using System.IO;
+using Android.App;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace tapp.Droid.Tests
 {
-    // The tests share the app's static singletons, as one device would; its data folder is a new temporary one.
+    // The tests share the app's static singletons, as one device would: MainActivity is launched once, with a
+    // new temporary data folder and a stored TOKEN.
     public static class Device
     {
-        public static readonly string DataFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tapp-tests-" + Guid.NewGuid())).FullName;
+        public const string TOKEN = "to\"ken";
 
-        static Device()
+        private static readonly Lazy<MainActivity> _Activity = new Lazy<MainActivity>(() =>
         {
-            Environment.SetEnvironmentVariable("HOME", DataFolder);
-        }
+            var home = Path.Combine(Path.GetTempPath(), "tapp-tests-" + Guid.NewGuid());
+            Directory.CreateDirectory(Path.Combine(home, "Documents", "shared_prefs"));
+            File.WriteAllText(Path.Combine(home, "Documents", "shared_prefs", "preferences.xml"), $"<map><string name=\"TOKEN\">{TOKEN.Replace("\"", "&quot;")}</string></map>");
+            Environment.SetEnvironmentVariable("HOME", home);
+            return Activity.Launch<MainActivity>();
+        });
 
-        public static void Start()
-        {
-        }
+        public static MainActivity Start() => _Activity.Value;
+
+        public static Android.Webkit.WebView WebView => (Android.Webkit.WebView)Start().ContentView;
     }
 }

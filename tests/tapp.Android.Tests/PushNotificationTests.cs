@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Android.App;
 using Android.Support.V4.App;
 using Newtonsoft.Json;
 using Plugin.AzurePushNotification;
-using tapp.Droid.NotificationsManager;
 using tapp.modelsfromserver;
 using Xunit;
 
@@ -15,7 +13,6 @@ namespace tapp.Droid.Tests
         public void PushMessagePostsNotificationWithItsTitleAndText()
         {
             Device.Start();
-            AzurePushNotification.Instance.Initialize(Application.Context);
             var push = new PushNotification { Group = "first", CombiningPattern = "p1", Title = "Anna", Value = "Hallo", NotificationStyle = NotificationStyle.BigStyle };
 
             AzurePushNotificationManager.OnMessageReceived(new Dictionary<string, object> { { "message", JsonConvert.SerializeObject(push) } });

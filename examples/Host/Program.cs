@@ -1,0 +1,41 @@
+// The host's part: Android launches MainActivity, as when the launcher icon is tapped, and the device's
+// events come from standard input, one a line. What the device shows is printed.
+using System;
+using Android.App;
+using Android.Webkit;
+using tapp.CustomWebView;
+using tapp.Droid;
+using Xamarin.Forms;
+
+namespace Host
+{
+    public static class Program
+    {
+        private const string USAGE = "usage: js <data>";
+
+        public static void Main()
+        {
+            var activity = Activity.Launch<MainActivity>();
+            var webView = (Android.Webkit.WebView)activity.ContentView;
+            // What the app's page code would do with the data is not part of this project: it is printed.
+            var hybridWebView = (HybridWebView)((ContentPage)Xamarin.Forms.Application.Current.MainPage).Content;
+            hybridWebView.RegisterAction(data => Console.WriteLine($"action got: {data}"));
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var parts = line.Split(' ', 2);
+                var argument = parts.Length > 1 ? parts[1] : "";
+                switch (parts[0])
+                {
+                    case "js":
+                        webView.CallJavascriptInterface("jsBridge", "invokeAction", argument);
+                        break;
+                    default:
+                        Console.WriteLine(USAGE);
+                        break;
+                }
+            }
+        }
+    }
+}
