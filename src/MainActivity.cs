@@ -1,7 +1,9 @@
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Webkit;
+using Plugin.AzurePushNotification;
 using tapp.Droid.NotificationsManager;
 using Xamarin.Forms;
 
@@ -20,6 +22,12 @@ namespace tapp.Droid
             AndroidNotificationManager.Instance.Initialize();
             AzurePushNotification.Instance.Initialize(this);
             LoadApplication(new App());
+        }
+
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            AzurePushNotificationManager.ProcessIntent(this, intent);
         }
     }
 }

@@ -1,8 +1,10 @@
 // The host's part: Android launches MainActivity, as when the launcher icon is tapped, and the device's
 // events come from standard input, one a line. What the device shows is printed.
 using System;
+using System.Collections.Generic;
 using Android.App;
-using Android.Webkit;
+using Android.Support.V4.App;
+using Plugin.AzurePushNotification;
 using tapp.CustomWebView;
 using tapp.Droid;
 using Xamarin.Forms;
@@ -11,7 +13,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string USAGE = "usage: js <data>";
+        private const string USAGE = "usage: js <data> | push <json> | tap <id>";
 
         public static void Main()
         {
@@ -30,6 +32,12 @@ namespace Host
                 {
                     case "js":
                         webView.CallJavascriptInterface("jsBridge", "invokeAction", argument);
+                        break;
+                    case "push":
+                        AzurePushNotificationManager.OnMessageReceived(new Dictionary<string, object> { { "message", argument } });
+                        break;
+                    case "tap":
+                        NotificationManagerCompat.Tap(int.Parse(argument));
                         break;
                     default:
                         Console.WriteLine(USAGE);

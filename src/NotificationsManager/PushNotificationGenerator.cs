@@ -51,7 +51,7 @@ namespace tapp.Droid.NotificationsManager
             intent.PutExtra("NotificationGroup", Group);
             PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent);
             NotificationCompat.Style styleMessage = null;
-            var ContentTitle = "";
+            var ContentTitle = this.ContentTitle;
             switch (NotificationStyle)
             {
                 case NotificationStyle.BigStyle:
