@@ -14,6 +14,7 @@ namespace tapp.Droid
     {
         public static IValueCallback UploadMessage;
         public static Android.Net.Uri MCapturedImageURI;
+        private const int FILECHOOSER_RESULTCODE = 1;
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -28,6 +29,19 @@ namespace tapp.Droid
         {
             base.OnNewIntent(intent);
             AzurePushNotificationManager.ProcessIntent(this, intent);
+        }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            if (requestCode != FILECHOOSER_RESULTCODE)
+            {
+                base.OnActivityResult(requestCode, resultCode, data);
+                return;
+            }
+            // Ohne Daten kommt ein Foto der Kamera zurück, in die Datei von MCapturedImageURI.
+            var result = resultCode == Result.Ok ? data?.Data ?? MCapturedImageURI : null;
+            UploadMessage?.OnReceiveValue(result);
+            UploadMessage = null;
         }
     }
 }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Android.App;
+using Android.Content;
 using Android.Support.V4.App;
 using Plugin.AzurePushNotification;
 using tapp.CustomWebView;
@@ -13,7 +14,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string USAGE = "usage: js <data> | push <json> | tap <id>";
+        private const string USAGE = "usage: js <data> | push <json> | tap <id> | choose <accept type> | pick <uri>|camera|cancel | permission <resource>...";
 
         public static void Main()
         {
@@ -38,6 +39,21 @@ namespace Host
                         break;
                     case "tap":
                         NotificationManagerCompat.Tap(int.Parse(argument));
+                        break;
+                    case "choose":
+                        webView.ShowFileChooser(argument);
+                        break;
+                    case "pick" when argument == "camera":
+                        activity.ReturnActivityResult(Result.Ok, null);
+                        break;
+                    case "pick" when argument == "cancel":
+                        activity.ReturnActivityResult(Result.Canceled, null);
+                        break;
+                    case "pick":
+                        activity.ReturnActivityResult(Result.Ok, new Intent().SetData(Android.Net.Uri.Parse(argument)));
+                        break;
+                    case "permission":
+                        webView.RequestPermission(argument.Split(' '));
                         break;
                     default:
                         Console.WriteLine(USAGE);

@@ -91,6 +91,10 @@ namespace Android.Content
 
         public Intent PutExtra(string name, Java.Lang.Object[] value) => Put(name, value);
 
+        public Java.Lang.Object GetParcelableExtra(string name) => Extras.Values.GetValueOrDefault(name) as Java.Lang.Object;
+
+        public Java.Lang.Object[] GetParcelableArrayExtra(string name) => Extras.Values.GetValueOrDefault(name) as Java.Lang.Object[];
+
         private Intent Put(string name, object value)
         {
             Extras.Values[name] = value;
