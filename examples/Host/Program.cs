@@ -14,7 +14,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string USAGE = "usage: js <data> | push <json> | tap <id> | choose <accept type> | pick <uri>|camera|cancel | permission <resource>...";
+        private const string USAGE = "usage: js <data> | push <json> | tap <id> | choose <accept type> | pick <uri>|camera|cancel | permission <resource>... | get <url>";
 
         public static void Main()
         {
@@ -54,6 +54,9 @@ namespace Host
                         break;
                     case "permission":
                         webView.RequestPermission(argument.Split(' '));
+                        break;
+                    case "get":
+                        webView.Request(argument);
                         break;
                     default:
                         Console.WriteLine(USAGE);

@@ -3,6 +3,7 @@ using Android.Media;
 using Android.Runtime;
 using Android.Webkit;
 using tapp.Droid.Helpers;
+using tapp.Droid.WebviewResource;
 using tapp.models;
 using Xamarin.Essentials;
 using IOPath = System.IO.Path;
@@ -25,6 +26,11 @@ namespace tapp.Droid.CustomRenderes
             SetConnector(view);
         }
 
+
+        public override WebResourceResponse ShouldInterceptRequest(WebView view, IWebResourceRequest request)
+        {
+            return WebviewResourceMappingHelper.Instance.UseCacheObject(request.Url.ToString()) ?? base.ShouldInterceptRequest(view, request);
+        }
 
         void SetConnector(WebView view)
         {

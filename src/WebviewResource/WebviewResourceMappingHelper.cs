@@ -218,7 +218,7 @@ namespace tapp.Droid.WebviewResource
 
         private Stream FileToStream(string filePath, string mimeType)
         {
-            return null;
+            return File.OpenRead(filePath);
         }
 
         private bool CheckAvatarImageCache(string url, string file, ref string filePath)
