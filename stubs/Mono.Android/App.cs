@@ -93,7 +93,6 @@ namespace Android.App
             if (top != null && top.GetType() == intent.Component && singleTop)
             {
                 Console.WriteLine($"new intent to {intent.Component.Name}: {intent}");
-                top.Intent = intent;
                 top.OnNewIntent(intent);
             }
             else

@@ -88,7 +88,6 @@ namespace Xamarin.Forms.Platform.Android
         // The app's page fills the screen: its one view is drawn by the renderer registered for it.
         protected void LoadApplication(Application application)
         {
-            Application.Current = application;
             var view = ((ContentPage)application.MainPage).Content;
             var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(view);
             renderer.SetElement(view);
