@@ -49,7 +49,7 @@ namespace tapp.Droid.NotificationsManager
             intent.PutExtra("SaveInfo", SaveInfo);
             intent.PutExtra("NotificationId", ID);
             intent.PutExtra("NotificationGroup", Group);
-            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, ID, intent, PendingIntentFlags.UpdateCurrent);
             NotificationCompat.Style styleMessage = null;
             var ContentTitle = this.ContentTitle;
             switch (NotificationStyle)
@@ -107,7 +107,7 @@ namespace tapp.Droid.NotificationsManager
                 {
                     pers = person;
                 }
-                messages.Add(new NotificationCompat.MessagingStyle.Message(pngi.Value, DateTime.Now.Ticks, person));
+                messages.Add(new NotificationCompat.MessagingStyle.Message(pngi.Value, DateTimeOffset.Now.ToUnixTimeMilliseconds(), person));
             });
             NotificationCompat.MessagingStyle messagingStyle = new NotificationCompat.MessagingStyle(pers);
             messages.ForEach(m => messagingStyle.AddMessage(m));

@@ -171,17 +171,34 @@ namespace Android.App
 
     public class PendingIntent : Java.Lang.Object
     {
-        private PendingIntent(Intent intent)
+        private static readonly List<PendingIntent> _PendingIntents = new List<PendingIntent>();
+
+        private readonly int _RequestCode;
+
+        private PendingIntent(int requestCode, Intent intent)
         {
+            _RequestCode = requestCode;
             Intent = intent;
         }
 
         // Host side: the intent that Android sends when the pending intent fires.
-        public Intent Intent { get; }
+        public Intent Intent { get; private set; }
 
+        // As on Android: the same request code and an equal intent give the same pending intent, which
+        // UpdateCurrent gives the new intent's extras.
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
-            return new PendingIntent(intent);
+            var pendingIntent = _PendingIntents.FirstOrDefault(p => p._RequestCode == requestCode && p.Intent.FilterEquals(intent));
+            if (pendingIntent == null)
+            {
+                pendingIntent = new PendingIntent(requestCode, intent);
+                _PendingIntents.Add(pendingIntent);
+            }
+            else if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+            {
+                pendingIntent.Intent = intent;
+            }
+            return pendingIntent;
         }
 
         internal void Send()

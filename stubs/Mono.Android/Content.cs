@@ -101,6 +101,13 @@ namespace Android.Content
             return this;
         }
 
+        // As on Android: intents are equal for resolution when all but their extras and flags are.
+        public bool FilterEquals(Intent other)
+        {
+            return Action == other.Action && Type == other.Type && Data?.ToString() == other.Data?.ToString()
+                && Component == other.Component && _Categories.SequenceEqual(other._Categories);
+        }
+
         public static Intent CreateChooser(Intent target, string title)
         {
             return new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);

@@ -81,6 +81,7 @@ namespace tapp.Droid.Tests
         {
             Device.Start();
             var group = NewGroup();
+            var before = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
             Push(group, "chat", "Anna", "Hallo", NotificationStyle.MessageStyle);
             Push(group, "chat", "Ben", "Hi", NotificationStyle.MessageStyle);
@@ -90,6 +91,7 @@ namespace tapp.Droid.Tests
             var style = Assert.IsType<NotificationCompat.MessagingStyle>(notification.Style);
             Assert.Equal("Anna", style.User.Name);
             Assert.Equal(new[] { "Anna: Hallo", "Ben: Hi" }, style.Messages.Select(m => $"{m.Person.Name}: {m.Text}"));
+            Assert.All(style.Messages, m => Assert.InRange(m.Timestamp, before, DateTimeOffset.Now.ToUnixTimeMilliseconds()));
         }
 
         [Fact]
@@ -99,6 +101,7 @@ namespace tapp.Droid.Tests
             var group = NewGroup();
             Push(group, "p1", "Neu", "Text", NotificationStyle.BigStyle, "orders/42");
             var id = Assert.Single(Posted(group)).Key;
+            Push(NewGroup(), "p1", "Neu", "Text", NotificationStyle.BigStyle, "orders/99");
 
             NotificationManagerCompat.Tap(id);
 
