@@ -2,6 +2,7 @@
 // events come from standard input, one a line. What the device shows is printed.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Support.V4.App;
@@ -14,7 +15,7 @@ namespace Host
 {
     public static class Program
     {
-        private const string USAGE = "usage: js <data> | push <json> | tap <id> | choose <accept type> | pick <uri>|camera|cancel | permission <resource>... | get <url>";
+        private const string USAGE = "usage: js <data> | push <json> | tap <id> | choose <accept type> | pick <uri>|camera|cancel | permission <origin> <resource>... | get <url>";
 
         public static void Main()
         {
@@ -53,7 +54,8 @@ namespace Host
                         activity.ReturnActivityResult(Result.Ok, new Intent().SetData(Android.Net.Uri.Parse(argument)));
                         break;
                     case "permission":
-                        webView.RequestPermission(argument.Split(' '));
+                        var permission = argument.Split(' ');
+                        webView.RequestPermission(permission[0], permission.Skip(1).ToArray());
                         break;
                     case "get":
                         webView.Request(argument);

@@ -4,6 +4,7 @@ using Java.Lang;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using tapp.Helpers;
 using Xamarin.Forms;
 
 namespace tapp.Droid.CustomRenderes
@@ -31,7 +32,10 @@ namespace tapp.Droid.CustomRenderes
 
         public override void OnPermissionRequest(PermissionRequest request)
         {
-            ((Activity)Forms.Context).RunOnUiThread(new System.Action(()=> request.Grant(request.GetResources())));
+            if (new System.Uri(request.Origin.ToString()).GetLeftPart(UriPartial.Authority) == new System.Uri(AppConstants.WebAppUrl).GetLeftPart(UriPartial.Authority))
+                ((Activity)Forms.Context).RunOnUiThread(new System.Action(()=> request.Grant(request.GetResources())));
+            else
+                request.Deny();
         }
     }
 }

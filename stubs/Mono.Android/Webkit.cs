@@ -133,10 +133,10 @@ namespace Android.Webkit
             return callback;
         }
 
-        // Host side: the page asks for the given resources (camera, microphone, ...).
-        public PermissionRequest RequestPermission(params string[] resources)
+        // Host side: a page (or a frame) from the origin asks for the given resources (camera, microphone, ...).
+        public PermissionRequest RequestPermission(string origin, params string[] resources)
         {
-            var request = new PermissionRequest(resources);
+            var request = new PermissionRequest(Android.Net.Uri.Parse(origin), resources);
             WebChromeClient?.OnPermissionRequest(request);
             return request;
         }
@@ -212,13 +212,17 @@ namespace Android.Webkit
     {
         private readonly string[] _Resources;
 
-        internal PermissionRequest(string[] resources)
+        internal PermissionRequest(Android.Net.Uri origin, string[] resources)
         {
+            Origin = origin;
             _Resources = resources;
         }
 
-        // Host side: the resources granted.
+        public Android.Net.Uri Origin { get; }
+
+        // Host side: the resources granted, and whether the request was denied.
         public string[] Granted { get; private set; }
+        public bool Denied { get; private set; }
 
         public string[] GetResources() => _Resources;
 
@@ -226,6 +230,12 @@ namespace Android.Webkit
         {
             Granted = resources;
             Console.WriteLine($"permission granted: {string.Join(" ", resources)}");
+        }
+
+        public void Deny()
+        {
+            Denied = true;
+            Console.WriteLine($"permission denied: {string.Join(" ", _Resources)}");
         }
     }
 

@@ -56,11 +56,14 @@ namespace tapp.Droid.Tests
         }
 
         [Fact]
-        public void PagePermissionRequestIsGranted()
+        public void PermissionRequestIsGrantedToAppPageOnly()
         {
-            var request = Device.WebView.RequestPermission("android.webkit.resource.VIDEO_CAPTURE", "android.webkit.resource.AUDIO_CAPTURE");
+            var request = Device.WebView.RequestPermission(AppConstants.WebAppUrl, "android.webkit.resource.VIDEO_CAPTURE", "android.webkit.resource.AUDIO_CAPTURE");
+            var other = Device.WebView.RequestPermission("https://other.example/", "android.webkit.resource.VIDEO_CAPTURE");
 
             Assert.Equal(new[] { "android.webkit.resource.VIDEO_CAPTURE", "android.webkit.resource.AUDIO_CAPTURE" }, request.Granted);
+            Assert.Null(other.Granted);
+            Assert.True(other.Denied);
         }
     }
 }
