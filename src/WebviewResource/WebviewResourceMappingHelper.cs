@@ -112,31 +112,29 @@ namespace tapp.Droid.WebviewResource
         /// </summary>
         private WebResourceResponse GetWebResourceResponseFromAsset(string assetPath, string mimeType)
         {
-            using (var assetFileStream = File.OpenRead(assetPath))
+            var assetFileStream = File.OpenRead(assetPath);
+            try
             {
-                try
+                var enc = "UTF-8";
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
-                    var enc = "UTF-8";
-                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
-                    {
-                        return new WebResourceResponse
-                            (mimeType,
-                            enc,
-                            200,
-                            "OK",
-                            new Dictionary<string, string>
-                            {
-                            {"Access-Control-Allow-Origin", "*"}
-                            },
-                            assetFileStream);
-                    }
+                    return new WebResourceResponse
+                        (mimeType,
+                        enc,
+                        200,
+                        "OK",
+                        new Dictionary<string, string>
+                        {
+                        {"Access-Control-Allow-Origin", "*"}
+                        },
+                        assetFileStream);
+                }
 
-                    return new WebResourceResponse(mimeType, enc, assetFileStream);
-                }
-                catch (Exception e)
-                {
-                    Crashes.TrackError(e);
-                }
+                return new WebResourceResponse(mimeType, enc, assetFileStream);
+            }
+            catch (Exception e)
+            {
+                Crashes.TrackError(e);
             }
 
             return null;
@@ -207,7 +205,9 @@ namespace tapp.Droid.WebviewResource
             {
                 using (var client = new WebClient())
                 {
-                    await client.DownloadFileTaskAsync(new System.Uri(imageUrl), filePath);
+                    var downloadPath = filePath + "." + Guid.NewGuid().ToString("N");
+                    await client.DownloadFileTaskAsync(new System.Uri(imageUrl), downloadPath);
+                    File.Move(downloadPath, filePath, true);
                 }
             }
             catch (Exception e)
@@ -240,7 +240,7 @@ namespace tapp.Droid.WebviewResource
 
                 if (!File.Exists(filePath))
                 {
-                    var regex = new Regex(file);
+                    var regex = new Regex(Regex.Escape(file));
                     var imageExists = Directory.GetFiles(directory)
                         .Where(x => regex.IsMatch(x));
 
