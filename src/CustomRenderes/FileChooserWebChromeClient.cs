@@ -33,7 +33,7 @@ namespace tapp.Droid.CustomRenderes
         public override void OnPermissionRequest(PermissionRequest request)
         {
             if (new System.Uri(request.Origin.ToString()).GetLeftPart(UriPartial.Authority) == new System.Uri(AppConstants.WebAppUrl).GetLeftPart(UriPartial.Authority))
-                ((Activity)Forms.Context).RunOnUiThread(new System.Action(()=> request.Grant(request.GetResources())));
+                ((Activity)Forms.Context).RunOnUiThread(()=> request.Grant(request.GetResources()));
             else
                 request.Deny();
         }

@@ -31,7 +31,7 @@ namespace tapp.Droid.NotificationsManager
             _Context = context;
             AzurePushNotificationManager.NotificationActivityFlags = ActivityFlags.SingleTop;
 
-            if ((int)Android.OS.Build.VERSION.SdkInt > 26)
+            if (Android.OS.Build.VERSION.SdkInt > BuildVersionCodes.O)
             {
                 AzurePushNotificationManager.DefaultNotificationChannelId = "DefaultChannel";
                 AzurePushNotificationManager.DefaultNotificationChannelName = "General";
