@@ -25,14 +25,8 @@ namespace tapp.Droid.WebviewResource
         public WebviewResourceMappingHelper()
         {
             _Cache = new Dictionary<string, string>();
-            var images = new List<string>();
-            images.Add("png");
-            images.Add("jpg");
-            _ImagesFormat = images;
-            var overr = new List<string>();
-            overr.Add("png");
-            overr.Add("jpg");
-            OverridableExtensions = overr;
+            _ImagesFormat = new List<string> { "png", "jpg" };
+            OverridableExtensions = new List<string> { "png", "jpg" };
         }
 
         private string GetMimeType(string fileExtension)
@@ -156,8 +150,7 @@ namespace tapp.Droid.WebviewResource
 
         private string GetTitle(string url)
         {
-            var file = url.Split("/").Last().Split("?").First();
-            return file;
+            return url.Split("/").Last().Split("?").First();
         }
 
         private string GetObjectFormat(string title)
