@@ -194,17 +194,18 @@ namespace tapp.Droid.WebviewResource
 
         private async Task DownloadObjectAsync(string imageUrl, string filePath)
         {
+            var downloadPath = filePath + "." + Guid.NewGuid().ToString("N");
             try
             {
                 using (var client = new WebClient())
                 {
-                    var downloadPath = filePath + "." + Guid.NewGuid().ToString("N");
                     await client.DownloadFileTaskAsync(new System.Uri(imageUrl), downloadPath);
                     File.Move(downloadPath, filePath, true);
                 }
             }
             catch (Exception e)
             {
+                File.Delete(downloadPath);
                 Crashes.TrackError(e);
             }
         }
